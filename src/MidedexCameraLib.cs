@@ -136,6 +136,10 @@ namespace com.Midedex
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
+			if (disposing)
+			{
+				CloseCamera();
+			}
 		}
 
 		public void Dispose()
