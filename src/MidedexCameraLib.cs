@@ -103,8 +103,8 @@ namespace com.Midedex
 
 		public string CloseCamera()
 		{
-			// || short-circuits, so audio is not closed when closing video fails.
-			if (CloseVideo() != ErrorMessage.OK || CloseAudio() != ErrorMessage.OK)
+			// | does not short-circuit, so audio is closed even when closing video fails.
+			if (CloseVideo() != ErrorMessage.OK | CloseAudio() != ErrorMessage.OK)
 			{
 				return ErrorMessage.CAMERA_CLOSE_FAILED;
 			}
