@@ -65,16 +65,6 @@ namespace com.Midedex
 			this.frameWidth = -1;
 			this.frameHeight = -1;
 			this.frameFPS = -1f;
-			_vFormatCtx = null;
-			_vInputFmt = null;
-			_vDeCodec = null;
-			_vDeCodecCtx = null;
-			_aFormatCtx = null;
-			_aInputFmt = null;
-			_aDeCodec = null;
-			_aDeCodecCtx = null;
-			_vOpened = false;
-			_aOpened = false;
 		}
 
 		public string OpenCamera(string vName, string fmtType, string fmt, int width, int heigth, float pfs, int className, string aName)
