@@ -124,7 +124,7 @@ namespace com.Midedex
 			return ErrorMessage.OK;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
