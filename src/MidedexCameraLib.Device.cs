@@ -21,7 +21,7 @@ namespace com.Midedex
 			deviceName = vName;
 			cClassName = className;
 			vsCodecID = codecPar->codec_id;
-			vsFormt = codecPar->format;
+			vsFormat = codecPar->format;
 			frameWidth = width;
 			frameHeight = heigth;
 			frameFPS = pfs;

@@ -33,7 +33,7 @@ namespace com.Midedex
 
         private string deviceName;
 
-        private int vsFormt;
+        private int vsFormat;
 
         private int frameWidth;
 
@@ -61,7 +61,7 @@ namespace com.Midedex
 			_aOpened = false;
 			this.vsCodecID = 0;
 			this.asCodecID = 0;
-			this.vsFormt = -1;
+			this.vsFormat = -1;
 			this.frameWidth = -1;
 			this.frameHeight = -1;
 			this.frameFPS = -1f;
