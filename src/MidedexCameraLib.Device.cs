@@ -9,9 +9,9 @@ namespace com.Midedex
 {
 	public unsafe partial class MidedexCameraLib
 	{
-		private string OpenVideo(string vName, string fmtType, string fmt, int width, int heigth, float pfs, int className)
+		private string OpenVideo(string vName, string fmtType, string fmt, int width, int height, float fps, int className)
 		{
-			string[] options = { fmtType, fmt, "video_size", width + "x" + heigth, "framerate", pfs.ToString(CultureInfo.InvariantCulture) };
+			string[] options = { fmtType, fmt, "video_size", width + "x" + height, "framerate", fps.ToString(CultureInfo.InvariantCulture) };
 			string result = OpenInput("video=" + vName, options, AVMEDIA_TYPE_VIDEO, ref _vInputFmt, ref _vFormatCtx, ref _vDeCodec, ref _vDeCodecCtx, out AVCodecParameters* codecPar, ErrorMessage.VIDEO_FORMAT_FIND_ERROR, ErrorMessage.VIDEO_STREAM_FIND_ERROR, ErrorMessage.VIDEO_CODEC_INIT_ERROR, ErrorMessage.VIDEO_CODEC_OPEN_ERROR);
 			if (result != ErrorMessage.OK)
 			{
@@ -23,8 +23,8 @@ namespace com.Midedex
 			vsCodecID = codecPar->codec_id;
 			vsFormat = codecPar->format;
 			frameWidth = width;
-			frameHeight = heigth;
-			frameFPS = pfs;
+			frameHeight = height;
+			frameFPS = fps;
 			_vOpened = true;
 			return result;
 		}
